@@ -1,0 +1,51 @@
+using UnityEngine;
+using System;
+
+public class RandomEventScript : MonoBehaviour
+{
+    public GameObject[] events;
+    public GameObject[] bosses;
+    int temp;
+    void Start()
+    {
+        LaunchRandomizer();
+    }
+    /// <summary>
+    /// Rerolls until it finds a boss not in the known list. Events and bosses are paired by index
+    /// and must be the same length. If every boss is already known, the recursion never ends.
+    /// </summary>
+    void LaunchRandomizer()
+    {
+        int nbrand = UnityEngine.Random.Range(0,events.Length);
+	    temp = nbrand;
+        VerifyIfExistingBossFight(bosses[temp]);
+    }
+
+    void VerifyIfExistingBossFight(GameObject ennemy)
+    {        
+        int TimesKnown = 0;
+        foreach (GameObject enemy in CombatManager.cm.enemyKnown)
+        {
+            if (enemy == ennemy)
+            {
+                TimesKnown++;
+            }            
+        }
+        if (TimesKnown > 0)
+        {
+            LaunchRandomizer();
+        }
+        else
+        {
+            InvokeBoss();
+        }
+    }
+
+    void InvokeBoss()
+    {
+        GameObject EventClone = (GameObject)Instantiate(events[temp], transform.position, events[temp].transform.rotation);
+        EventClone.transform.parent = GameObject.Find("EventLoc").transform;
+        // The boss is recorded so later rolls skip it.
+        CombatManager.cm.AddToEnemyKnownList(bosses[temp]);
+    }
+}
