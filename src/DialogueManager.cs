@@ -118,7 +118,7 @@ public class DialogueManager : MonoBehaviour {
 	/// Loads nbReplies lines keyed sNode + index, e.g. "txt0", "txt1", shows the first and leaves
 	/// replyId at 1 so the next CloseDial shows line 1.
 	/// </summary>
-	public void MultiDial(string sTagName, string sAttribute, string sNode, string imgName, int posScreen, bool hideInterface, int nbReplies, bool modifyPP, string[] ppName) {
+	public void MultiDial(string sTagName, string sAttribute, string sNode, string imgName, int posScreen, bool hideInterface, int nbReplies, bool modifyPP, string[] ppName = null) {
         //### MultiDial ###//
 		isDialogue = true;
 		isConversation = true;

@@ -252,11 +252,11 @@ public class HeroScript : MonoBehaviour {
         }
         if (PlayerPrefs.HasKey("PlayerCoinSave" + PlayerPrefs.GetInt("CurrentGameLevel")))
         {
-            Coin = 7777777;
+            Coin = PlayerPrefs.GetInt("PlayerCoinSave" + PlayerPrefs.GetInt("CurrentGameLevel"));
         }
         else
         {
-            Coin = 7777777;
+            Coin = 0;
         }
         stage = 0;
         

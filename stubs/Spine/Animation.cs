@@ -1,0 +1,53 @@
+// Stand-in for the Spine runtime's Animation, Event and EventData: a clip's name, length and event times, with no timelines.
+
+namespace Spine {
+	public class Animation {
+		readonly string clipName;
+		readonly float clipDuration;
+		/// <summary>Event times, in order, and the event fired at each.</summary>
+		internal readonly float[] eventTimes;
+		internal readonly Event[] events;
+
+		internal Animation (string name, float duration, float[] eventTimes, Event[] events) {
+			this.clipName = name;
+			this.clipDuration = duration;
+			this.eventTimes = eventTimes;
+			this.events = events;
+		}
+
+		public string name { get { return clipName; } }
+		public float duration { get { return clipDuration; } }
+
+		public override string ToString () {
+			return clipName;
+		}
+	}
+
+	public class EventData {
+		readonly string eventName;
+
+		internal EventData (string name) {
+			this.eventName = name;
+		}
+
+		public string Name { get { return eventName; } }
+
+		public override string ToString () {
+			return eventName;
+		}
+	}
+
+	public class Event {
+		readonly EventData eventData;
+
+		internal Event (EventData data) {
+			this.eventData = data;
+		}
+
+		public EventData Data { get { return eventData; } }
+
+		public override string ToString () {
+			return eventData.Name;
+		}
+	}
+}
