@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Host
@@ -44,7 +45,12 @@ namespace Host
 		public void Execute(string line)
 		{
 			int hash = line.IndexOf('#');
-			string[] words = (hash >= 0 ? line.Substring(0, hash) : line).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			List<string> parts = new List<string>();
+			// A name with spaces may stand in double quotes, e.g. inspect "Coffre Petit".
+			foreach (Match m in Regex.Matches(hash >= 0 ? line.Substring(0, hash) : line, "\"([^\"]*)\"|(\\S+)")) {
+				parts.Add(m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value);
+			}
+			string[] words = parts.ToArray();
 			if (words.Length == 0) {
 				return;
 			}

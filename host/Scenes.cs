@@ -10,6 +10,12 @@ namespace Host
 		{
 			Player.Scenes.Clear();
 			Add("MainMenu", MainMenu.Build);
+			for (int i = 1; i <= 9; i++) {
+				int n = i;
+				Add("tower" + n, () => Tower.Build(n));
+			}
+			Add("GameWithTutorial", Tutorial.Build);
+			Add("Cinematique", Cinematique.Build);
 		}
 
 		static void Add(string name, Action builder)

@@ -20,6 +20,5 @@ public class BossFinalEventScript : MonoBehaviour {
 		//il faut attendre la fin de l'animation de l'explosion puis affiche la victoire
         yield return new WaitForSeconds(1.75f);
         GlobalManagerScript.gm.victoryPopUp.SetActive(true);
-		VictoryScript.Victory.GenerateVictory();
 	}
 }

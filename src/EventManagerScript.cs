@@ -123,7 +123,6 @@ public class EventManagerScript : MonoBehaviour
         else if (GlobalManagerScript.gm.hero.GetComponent<HeroScript>().stage >nombreEtageTour)
         {
             GlobalManagerScript.gm.victoryPopUp.SetActive(true);
-            VictoryScript.Victory.GenerateVictory();
 
         }
         else
