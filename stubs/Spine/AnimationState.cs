@@ -84,7 +84,12 @@ namespace Spine {
 				while (true) {
 					TrackEntry next = track.queue.Count > 0 ? track.queue[0] : null;
 					if (next == null || entry.time < next.startAt) {
-						FireEvents(i, entry, entry.time);
+						// A non-looping clip that reaches its end with nothing queued ends there (End
+						// fires once) and stays current.
+						if (FireEvents(i, entry, entry.time) && next == null && !entry.loop && !entry.ended && entry.time >= entry.animation.duration) {
+							entry.ended = true;
+							FireStartEnd(End, i);
+						}
 						break;
 					}
 					// A handler that sets another clip takes over the track.
