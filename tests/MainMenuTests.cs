@@ -47,7 +47,7 @@ namespace Tests
 				string output = s.Do("wait 3", "tap Button_StartGrimWar", "wait 0.9");
 				Assert.DoesNotContain("GameWithTutorial", output);
 				Assert.Equal(1, PlayerPrefs.GetInt("TutoDone"));
-				Assert.Contains("scene: no scene named GameWithTutorial", s.Do("wait 0.2"));
+				Assert.Contains("scene: GameWithTutorial", s.Do("wait 0.2"));
 			}
 		}
 
