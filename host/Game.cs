@@ -201,6 +201,11 @@ namespace Host
 				Console.WriteLine("position = " + go.transform.position);
 				Console.WriteLine("scale = " + go.transform.localScale);
 				Console.WriteLine("components = " + string.Join(", ", names));
+				names.Clear();
+				foreach (Transform child in go.transform) {
+					names.Add(child.name);
+				}
+				Console.WriteLine("children = " + string.Join(", ", names));
 				return;
 			}
 			Component component = ComponentOf(go, words[2]);
