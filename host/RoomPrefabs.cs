@@ -378,12 +378,12 @@ namespace Host
 			}
 		}
 
-		/// <summary>Torche1 to TorcheN along the back wall, each with its flame.</summary>
+		/// <summary>Torche1 to TorcheN along the back wall, each with its flame burning from the start.</summary>
 		static void Torches(GameObject room, int count)
 		{
 			for (int i = 1; i <= count; i++) {
 				GameObject torch = Build.Obj("Torche" + i, room, (i - (count + 1) / 2f) * 90, 220).Sprite("Torche");
-				Build.Obj("CFXM_DoubleFlameB", torch, 0, 40).Particles();
+				Build.Obj("CFXM_DoubleFlameB", torch, 0, 40).Add<ParticleSystem>(p => p.playOnAwake = true);
 			}
 		}
 

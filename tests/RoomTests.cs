@@ -91,10 +91,7 @@ namespace Tests
 		public void LockedChestStopsTimeUntilItsLineIsClosedAndTheKeyOpensIt()
 		{
 			using (TowerRun run = Room("FindKeyEvent")) {
-				// The torches' flames burn from the start (the art plays them on wake).
-				for (int i = 1; i <= 8; i++) {
-					TowerRun.Get<ParticleSystem>("Torche" + i + "/CFXM_DoubleFlameB").Play();
-				}
+				Assert.True(TowerRun.Playing("Torche8/CFXM_DoubleFlameB"));
 				Assert.False(Events.eventIsFinished);
 				Vector3 key = TowerRun.Find("Key").transform.localPosition;
 				Assert.InRange(key.x, -160, 160);

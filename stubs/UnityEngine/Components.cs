@@ -70,6 +70,7 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		[SerializeField] bool playing;
+		public bool playOnAwake;
 		public bool enableEmission = true;
 		public float emissionRate = 10;
 		public float startSize = 1;
@@ -79,6 +80,11 @@ namespace UnityEngine
 
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
+
+		void Awake()
+		{
+			playing |= playOnAwake;
+		}
 	}
 
 	public static class Gizmos
