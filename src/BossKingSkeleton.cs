@@ -64,12 +64,12 @@ public class BossKingSkeleton : MonoBehaviour {
 		if(GameObject.Find ("SkeletonArmy_0") && !(GameObject.Find ("SkeletonArmy_0").GetComponent<EnemyScript> ().isAlive)){
 			isPosTaken [0] = false;
 			armyCount--;
-			Destroy (GameObject.Find ("SkeletonArmy_0"));
+			DestroyImmediate (GameObject.Find ("SkeletonArmy_0"));
 		}
 		if(GameObject.Find ("SkeletonArmy_1") && !(GameObject.Find ("SkeletonArmy_1").GetComponent<EnemyScript> ().isAlive)){
 			isPosTaken [1] = false;
 			armyCount--;
-			Destroy (GameObject.Find ("SkeletonArmy_1"));
+			DestroyImmediate (GameObject.Find ("SkeletonArmy_1"));
 		}
 		
 		if (GameObject.Find ("SkeletonArmy_0")) {

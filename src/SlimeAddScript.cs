@@ -34,6 +34,7 @@ public class SlimeAddScript : MonoBehaviour {
 				Destroy(gameObject);
 				boss.slimeNb --;
 				boss.seatTaken[seatPos] = false;
+				enabled = false;
 			}
 		}
 	}

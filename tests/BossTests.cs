@@ -229,10 +229,7 @@ namespace Tests
 				}
 				// Down with its three small slimes about: no reward yet.
 				run.Until(() => body.life <= 0, 20, "tap Boss_SlimeRed", "wait 0.7");
-				// A small slime lowers the count on every physics step until its destroy at the end of
-				// the frame (SlimeAddScript.FixedUpdate): a frame with two steps there lowers it twice
-				// and the boss never pays. This wait makes them vanish on a frame with one step.
-				run.Do("wait 2.03");
+				run.Do("wait 2");
 				Assert.Equal(0, TowerRun.Hero.Coin);
 				Assert.False(Events.eventIsFinished);
 				// Two swipes down all three at once.
@@ -456,6 +453,12 @@ namespace Tests
 				run.Do("wait 3");
 				Assert.True(king.isReadyToInvoke);
 				Assert.Equal(2, king.armyCount);
+				Assert.Equal(3, GameObject.FindGameObjectsWithTag("Enemy").Length);
+				// A fallen minion frees its place once, and the next summon fills it.
+				run.Do("set SkeletonArmy_0 EnemyScript life 0");
+				run.Until(() => GameObject.Find("SkeletonArmy_0") == null, 5);
+				Assert.Equal(1, king.armyCount);
+				run.Until(() => king.armyCount == 2, 5);
 				Assert.Equal(3, GameObject.FindGameObjectsWithTag("Enemy").Length);
 			}
 		}
