@@ -22,14 +22,6 @@ public static class AudioController
 	}
 
 	/// <summary>
-	/// The music track playing, or null when none.
-	/// </summary>
-	public static string CurrentMusic
-	{
-		get { return currentMusic; }
-	}
-
-	/// <summary>
 	/// Back to a new program's state, for the host's next game in the same process.
 	/// </summary>
 	public static void Reset()

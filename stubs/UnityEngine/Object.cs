@@ -148,11 +148,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string name) { return Player.Find(name); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Player.FindAllWithTag(tag); }
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
 	}
 
 	public class Component : Object
@@ -194,8 +189,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
 		public void StopAllCoroutines() { Player.StopCoroutines(this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -231,11 +224,8 @@ namespace UnityEngine
 			set { Player.SetParent(this, value); }
 		}
 
-		public void SetParent(Transform p) { parent = p; }
-
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		public void Translate(Vector3 translation) { localPosition = localPosition + translation; }
 
