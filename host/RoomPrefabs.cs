@@ -248,16 +248,15 @@ namespace Host
 		}
 
 		/// <summary>
-		/// A statue holding a ruby; waking it pays and mostly brings it to fight. The room stands
-		/// where the statue does, since the awakened one comes at the room's position.
+		/// A statue holding a ruby; waking it pays and mostly brings it to fight. The statue holds
+		/// the script and the ruby, so the awakened one comes at its place and the ruby goes with it.
 		/// </summary>
 		static GameObject StatueRoom()
 		{
 			GameObject room = Room("StatueEvent");
-			room.transform.position = centre + new Vector3(200, -70, 0);
-			Build.Obj("Statue", room).Sprite("Statue");
-			Build.Obj("Rubis", room, 0, 150).Tappable().Sprite("Rubis");
-			room.Add<StatueScript>(s => {
+			GameObject statue = Build.Obj("Statue", room, 200, -70).Sprite("Statue");
+			Build.Obj("Rubis", statue, 0, 150).Tappable().Sprite("Rubis");
+			statue.Add<StatueScript>(s => {
 				s.awakestatue = AwakeStatue();
 				s.rubisValueMin = 10;
 				s.rubisValueMax = 30;

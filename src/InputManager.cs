@@ -127,7 +127,7 @@ public class InputManager : MonoBehaviour
 				// The upper bound is exclusive, so this picks attack0, attack1 or attack2.
 				int randomint = Random.Range(0,3);
 				GlobalManagerScript.gm.hero.GetComponent<SkeletonAnimation>().state.SetAnimation (0, "attack" + randomint, false);
-				StartCoroutine(hs.DelayAttack("attack" + randomint));
+				hs.StartCoroutine(hs.DelayAttack("attack" + randomint));
 			}
 		}
 
@@ -401,7 +401,7 @@ public class InputManager : MonoBehaviour
 					}
 					else if(gesture.Selection.name == "TweetIt")
 					{
-						Application.OpenURL("http://twitter.com/intent/tweet?text=" + WWW.EscapeURL("I played GrimWar and my best score is: " + PlayerPrefs.GetInt ("BestScore") + ". Explore the tower and try to beat me.")
+						Application.OpenURL("http://twitter.com/intent/tweet?text=" + WWW.EscapeURL("I played GrimWar and my best score is: " + PlayerPrefs.GetInt ("BestScore" + SaveManagerScript.SaveManager.save_CurrentSlot) + ". Explore the tower and try to beat me.")
 						                    + "&url=" + WWW.EscapeURL("http://www.belrazo.com/grimwar/play") + "&related="
 						                    + WWW.EscapeURL("BelraZo") + "&lang=" + WWW.EscapeURL("en"));
 					}
@@ -1180,7 +1180,7 @@ public class InputManager : MonoBehaviour
 				hs.chargedBoostDMGFinal = hs.chargedBoostDMG;
 				hs.isChargedAttackOn = false;
 				GlobalManagerScript.gm.hero.GetComponent<SkeletonAnimation>().state.SetAnimation (0, "chargeAtk", false);
-				StartCoroutine(hs.DelayAttack("chargeAtk"));
+				hs.StartCoroutine(hs.DelayAttack("chargeAtk"));
 			}
 			else
 			{
@@ -1221,7 +1221,7 @@ public class InputManager : MonoBehaviour
                     }
 					hs.isSwipeAtk = true;
                     GlobalManagerScript.gm.hero.GetComponent<SkeletonAnimation>().state.SetAnimation (0, "swipe", false);
-					StartCoroutine(hs.DelayAttack("swipe"));
+					hs.StartCoroutine(hs.DelayAttack("swipe"));
 				}
             }
 		}
@@ -1368,15 +1368,14 @@ public class InputManager : MonoBehaviour
 
 	/// <summary>
 	/// Lets the merchant theme fade out for one second before the new playlist starts. The music
-	/// only fades back in when "Mute" was stored as "false", so a missing key keeps the music
-	/// silent.
+	/// fades back in unless "Mute" was stored as "true", so a missing key counts as not muted.
 	/// </summary>
 	private IEnumerator FadeOutMarchandFadeInDarkDonjon()
 	{
 		AudioController.Stop("Marchand", 1.0f);
 		yield return new WaitForSeconds(1.0f);
 		AudioController.SetMusicPlaylist(new string[]{ "DarkDonjon" });
-		if(PlayerPrefs.GetString("Mute") == "false")
+		if(PlayerPrefs.GetString("Mute") != "true")
 		{
 			AudioController.PlayMusicPlaylist().FadeIn(1.0f);
 		}

@@ -48,7 +48,7 @@ public class RewardManager : MonoBehaviour
     	r.minValue = (int)Mathf.Floor(r.minValue);
 			r.maxValue = (int)Mathf.Floor(r.maxValue);
 			int value = UnityEngine.Random.Range(r.minValue,r.maxValue+1	);
-			value *= (int) GlobalManagerScript.gm.hero.GetComponent<HeroScript>().rewardlevel;
+			value = (int) (value * GlobalManagerScript.gm.hero.GetComponent<HeroScript>().rewardlevel);
 			
 			// Zero or negative rolls spawn no feedback and give nothing.
 			if (value > 0)

@@ -43,7 +43,7 @@ public class TutoEvent2Script : MonoBehaviour {
 			isAttackTest = false;
 			PartTwoDone ();
 		}
-		if (esTrainingMob.life <= 0 && isChargeAtkTest) {
+		if (!esTrainingMob.isAlive && isChargeAtkTest) {
 			isChargeAtkTest = false;
 			RoomCleaned ();
 		}

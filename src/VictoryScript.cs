@@ -51,7 +51,7 @@ public class VictoryScript : MonoBehaviour {
 		// Unlocking happens only when this level is past the highest unlocked one; otherwise the
 		// unlocked-piece banner is hidden.
 		if(PlayerPrefs.GetInt("PlayerUnlockedLevel") < PlayerPrefs.GetInt("CurrentGameLevel")){
-			if(Application.loadedLevelName != "tower3 " || Application.loadedLevelName != "tower4" || Application.loadedLevelName != "tower6" || Application.loadedLevelName != "tower7"){
+			if(Application.loadedLevelName != "tower3" && Application.loadedLevelName != "tower4" && Application.loadedLevelName != "tower6" && Application.loadedLevelName != "tower7"){
 				PlayerPrefs.SetInt("PlayerUnlockedLevel", PlayerPrefs.GetInt("CurrentGameLevel"));
 				ChangeTextPuzzle();
 			} else if(GameObject.Find("UnlockedPuzzle")) GameObject.Find("UnlockedPuzzle").SetActive(false);

@@ -241,6 +241,7 @@ namespace Tests
 				run.Do("tap DM_Box", "tap _DMbox_AnswerA", "wait 0.1");
 				Coins(10, 29);
 				Assert.Null(TowerRun.Find("Statue"));
+				Assert.Null(TowerRun.Find("Rubis"));
 				SkeletonAnimation awake = TowerRun.Get<SkeletonAnimation>("StatueEvent/AwakeStatue");
 				Assert.Equal("wakeup", awake.AnimationName);
 				Assert.Equal(Evenements.Combat, Events.currentEvent);

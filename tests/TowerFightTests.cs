@@ -44,15 +44,21 @@ namespace Tests
 
 				Assert.Contains("audio: Play EnemyDie", run.S.Output);
 				run.Until(() => GlobalManagerScript.gm.eManager.eventIsFinished);
-				run.Do("wait 1.1");
+				Assert.Equal("eye_green", TowerRun.Sprite("Door_Eye"));
+				// The fallen slime still counts as a foe until it has paid: a swipe, then the door.
+				run.Do("swipe left");
+				Assert.True(TowerRun.Hero.isAttacking);
+				run.Do("tap Decors_Porte", "wait 1.1");
 				int gold = TowerRun.Hero.Coin;
 				Assert.InRange(gold, 1, 3);
 				Assert.Equal(gold.ToString(), TowerRun.Text("Feedback_Gold(Clone)/Value"));
 				Assert.Equal(1, PlayerPrefs.GetInt("MobKilled"));
-
-				Assert.Equal("eye_green", TowerRun.Sprite("Door_Eye"));
-				run.Climb();
+				run.Do("wait 1.4");
 				Assert.Equal(2, TowerRun.Hero.stage);
+				// The swing ended on the way up: the hero blocks again.
+				Assert.False(TowerRun.Hero.isAttacking);
+				run.Do("key space down", "wait 0.1");
+				Assert.True(TowerRun.Hero.bouclierOn);
 			}
 		}
 
@@ -147,6 +153,19 @@ namespace Tests
 				Assert.Equal(delay, slime.patterns[0].actions[0].delay, 3);
 				run.Until(() => slime.anim.AnimationName == "attaque");
 				Assert.Equal(warned, slime.PS_Alert.isPlaying);
+			}
+		}
+
+		/// <summary>The easy ranks pay more: a roll of 4 gold pays 7 at very easy (x 1.75).</summary>
+		[Fact]
+		public void RewardsGrowOnTheEasyDifficulties()
+		{
+			using (TowerRun run = FirstFight(2, "PlayerDifficultyTower", 0)) {
+				Reward gold = TowerRun.Get<HideCoinScript>("HideCoin").rewards[0];
+				gold.minValue = 4;
+				gold.maxValue = 4;
+				run.Do("tap HideCoin", "wait 0.1");
+				Assert.Equal(7, TowerRun.Hero.Coin);
 			}
 		}
 

@@ -157,7 +157,7 @@ namespace Tests
 		[Fact]
 		public void LeavingTheMerchantFloorAsksWhileCoinsAreLeftThenDropsThem()
 		{
-			using (TowerRun run = new TowerRun(1, 1, "PlayerCoinSave1", 30, "Mute", "false")) {
+			using (TowerRun run = new TowerRun(1, 1, "PlayerCoinSave1", 30)) {
 				run.CloseWelcome();
 				run.Do("tap Decors_Porte");
 				Assert.Equal("You still have gold. Leave anyway?", Text("DM_Boxtext"));
@@ -404,6 +404,25 @@ namespace Tests
 				Assert.Equal("0", Int("PlayerCoinSave1"));
 				Assert.Equal("0", Int("HeroDeaths"));
 				Assert.Equal("0", Int("CurrentGameLevel"));
+
+				// The next game's tweet carries the slot's best score.
+				run.Load("tower1", 1);
+				run.CloseWelcome();
+				run.Do("tap Player_Pause", "wait 0.1");
+				Assert.Contains("best+score+is%3A+" + total + ".", run.Do("tap TweetIt"));
+			}
+		}
+
+		[Fact]
+		public void VictoryInTowerSixKeepsTheUnlockedLevelAndHidesTheBanner()
+		{
+			using (TowerRun run = new TowerRun(1, 6, "PlayerUnlockedLevel", 5)) {
+				run.CloseWelcome();
+				run.Do("set Hero HeroScript stage " + Host.Tower.Floors(6));
+				run.Climb();
+				Assert.True(GlobalManagerScript.gm.victoryPopUp.activeSelf);
+				Assert.Null(GameObject.Find("UnlockedPuzzle"));
+				Assert.Equal("5", Int("PlayerUnlockedLevel"));
 			}
 		}
 

@@ -84,9 +84,8 @@ namespace Tests
 			Read(s, 2);
 			s.Do("tap Monster_Scarecrow_Tuto", "wait 0.8", "tap Monster_Scarecrow_Tuto", "wait 0.8");
 			Read(s, 2);
-			// The closing line opens halfway through the swing; the swing is let end before the door,
-			// whose StartAdventure stops the coroutine that would clear isAttacking.
-			s.Do("longpress Monster_Scarecrow_Tuto", "wait 1.2", "fingerup Monster_Scarecrow_Tuto", "wait 1");
+			s.Do("longpress Monster_Scarecrow_Tuto", "wait 1.2", "fingerup Monster_Scarecrow_Tuto");
+			Until(s, () => DialogueManager.dm.isDialogue, 3, "the closing line");
 		}
 
 		/// <summary>Room 3 to the closing line, left open.</summary>
@@ -187,6 +186,8 @@ namespace Tests
 				Assert.Equal(5f, mob.life);
 				s.Do("longpress Monster_Scarecrow_Tuto", "wait 1.2", "fingerup Monster_Scarecrow_Tuto", "wait 0.5");
 				Assert.True(mob.life <= 0);
+				Assert.False(DialogueManager.dm.isDialogue);
+				Until(s, () => DialogueManager.dm.isDialogue, 2, "the closing line once the scarecrow is down");
 				Assert.Equal("Well done! Just a pile of straw now.", Text("DM_Boxtext"));
 				Assert.False(Events.eventIsFinished);
 				Read(s, 1);
@@ -296,6 +297,9 @@ namespace Tests
 				Read(s, 1);
 
 				Room2(s);
+				Read(s, 1);
+				s.Do("tap Merchant");
+				Assert.Contains(Text("DM_Boxtext"), new[] { "Eyes on the scarecrow!", "Less talking, more fighting!" });
 				Read(s, 1);
 				Door(s);
 				Room3(s);
