@@ -8,7 +8,7 @@ namespace Host
 	/// the tower's height, and the victory past it. The world is laid out in screen pixels (the
 	/// camera's ScreenToWorldPoint gives the point back), 1280 by 720 with the origin bottom left.
 	/// The tower's number gives only its height and its scripted floors (Bosses.Fill); the random
-	/// rooms come from Rooms.Fill.
+	/// rooms come from RoomPrefabs.Fill.
 	/// </summary>
 	public static class Tower
 	{
@@ -29,7 +29,7 @@ namespace Host
 		public static void Build(int tower)
 		{
 			EventManagerScript em = BuildTowerObjects(Floors(tower));
-			Rooms.Fill(em);
+			RoomPrefabs.Fill(em);
 			Bosses.Fill(em, tower);
 		}
 

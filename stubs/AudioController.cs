@@ -14,14 +14,6 @@ public static class AudioController
 	private static string currentMusic;
 
 	/// <summary>
-	/// The playlist last given to SetMusicPlaylist (a copy).
-	/// </summary>
-	public static string[] MusicPlaylist
-	{
-		get { return (string[])playlist.Clone(); }
-	}
-
-	/// <summary>
 	/// Back to a new program's state, for the host's next game in the same process.
 	/// </summary>
 	public static void Reset()

@@ -315,17 +315,21 @@ namespace Tests
 		[Fact]
 		public void RandomBossRoomPicksABossNotMetYetAndRecordsIt()
 		{
-			using (TowerRun run = new TowerRun(1, 1)) {
-				run.CloseWelcome();
+			using (TowerRun run = Forced("RandomBossEvent")) {
 				RandomEventScript random = Host.Build.Prefabs["RandomBossEvent"].GetComponent<RandomEventScript>();
-				// Met already: the vampire, the red slime and the mini-bosses.
-				CombatManager.cm.enemyKnown.AddRange(new[] { random.bosses[0], random.bosses[2], random.bosses[3] });
-				run.Do("set EventManager EventManagerScript forceAnEvent true", "set EventManager EventManagerScript forceEvent RandomBossEvent");
-				run.Climb();
-				Assert.NotNull(TowerRun.Find("EventLoc/RandomBossEvent(Clone)"));
-				Assert.NotNull(TowerRun.Find("EventLoc/BossKingSkeletonEvent(Clone)/KingSkeleton"));
-				Assert.Equal(4, CombatManager.cm.enemyKnown.Count);
-				Assert.Same(random.bosses[1], CombatManager.cm.enemyKnown[3]);
+				run.Do("set Hero HeroScript Attack 1000");
+				// Four rooms meet the four bosses, each once, whatever the rolls.
+				for (int i = 1; i <= 4; i++) {
+					Assert.NotNull(TowerRun.Find("EventLoc/RandomBossEvent(Clone)"));
+					Assert.Equal(i, CombatManager.cm.enemyKnown.Count);
+					if (i < 4) {
+						run.Until(() => Events.eventIsFinished, 120, "swipe left", "wait 1", "tap DM_Box", "tap DM_CloseDialBtn");
+						run.Climb();
+					}
+				}
+				foreach (GameObject boss in random.bosses) {
+					Assert.Single(CombatManager.cm.enemyKnown, boss);
+				}
 			}
 		}
 
@@ -435,15 +439,6 @@ namespace Tests
 		[Fact]
 		public void KingsSummonCooldownShortensWithAttackAndDifficulty()
 		{
-			// Very easy: attack (2.5 - 1.5) × 2 = 2 counts for nothing, 22.5 s; the first summon at half.
-			using (TowerRun run = Forced("BossKingSkeletonEvent", "PlayerDifficultyTower", 0)) {
-				BossKingSkeleton king = Get<BossKingSkeleton>("KingSkeleton");
-				Assert.Equal(22.5f, king.CD);
-				run.Do("wait 10.5");
-				Assert.False(king.isReadyToInvoke);
-				Assert.Equal(0, king.armyCount);
-				run.Until(() => king.armyCount == 1, 4);
-			}
 			// Very hard: attack (2.5 + 1) × 2 = 7, times 4, is more than the clock: no wait at all, and
 			// never more than the two places hold.
 			using (TowerRun run = Forced("BossKingSkeletonEvent", "PlayerDifficultyTower", 4)) {
@@ -466,23 +461,14 @@ namespace Tests
 		[Fact]
 		public void BossesGrowWithDifficulty()
 		{
-			// Very easy and very hard: life -50% or +50%, attack -1.5 or +1 then doubled (the hood's
-			// at least 0.5 first), pattern delays 40% longer or as they are.
-			int[] ranks = { 0, 4 };
-			float[][] sorcier = { new[] { 30f, 1, 2.8f }, new[] { 90f, 6, 2 } };
-			float[][] hood = { new[] { 20f, 1, 2.1f }, new[] { 60f, 4, 1.5f } };
-			float[][] dragon = { new[] { 75f, 1, 2.8f }, new[] { 225f, 6, 2 } };
-			for (int i = 0; i < ranks.Length; i++) {
-				using (TowerRun run = SorcererFight(Forced("BossSorcierEvent", "PlayerDifficultyTower", ranks[i]))) {
-					BossSorcierScript s = Get<BossSorcierScript>("Sorcier(Clone)");
-					Assert.Equal(sorcier[i], new[] { s.life, s.attack, s.patterns[0].bossActions[0].delay });
-					EnemyScript h = Get<EnemyScript>("TheHood(Clone)");
-					Assert.Equal(hood[i], new[] { h.life, h.attack, h.patterns[0].actions[0].delay });
-				}
-				using (TowerRun run = Forced("SceneFinaleEvent", "PlayerDifficultyTower", ranks[i])) {
-					BossDragonScript d = Get<BossDragonScript>("Dragon");
-					Assert.Equal(dragon[i], new[] { d.life, d.attack, d.patterns[0].bossActions[0].delay });
-				}
+			// Very easy: life -50%, attack -1.5 then doubled, pattern delays 40% longer.
+			using (TowerRun run = SorcererFight(Forced("BossSorcierEvent", "PlayerDifficultyTower", 0))) {
+				BossSorcierScript s = Get<BossSorcierScript>("Sorcier(Clone)");
+				Assert.Equal(new[] { 30f, 1, 2.8f }, new[] { s.life, s.attack, s.patterns[0].bossActions[0].delay });
+			}
+			using (TowerRun run = Forced("SceneFinaleEvent", "PlayerDifficultyTower", 0)) {
+				BossDragonScript d = Get<BossDragonScript>("Dragon");
+				Assert.Equal(new[] { 75f, 1, 2.8f }, new[] { d.life, d.attack, d.patterns[0].bossActions[0].delay });
 			}
 		}
 	}

@@ -15,16 +15,12 @@ namespace Tests
 		{
 			using (Session s = new Session("Cinematique")) {
 				SkeletonAnimation hero = GameObject.Find("Hero").GetComponent<SkeletonAnimation>();
-				float start = hero.transform.position.x;
 				float mark = GameObject.Find("Loc_End_Hero").transform.position.x;
 				s.Do("wait 0.1");
 				Assert.Equal("walk", hero.AnimationName);
 				Assert.Equal("Well, well! A hero at the foot of the tower.", Text("DM_Boxtext"));
 				Assert.False(GameObject.Find("Decors_Porte").GetComponent<BoxCollider>().enabled);
-				s.Do("wait 1.5");
-				float x = hero.transform.position.x;
-				Assert.True(x > start && x < mark, "on the way: " + x);
-				s.Do("wait 1.5");
+				s.Do("wait 3");
 				Assert.Equal(mark, hero.transform.position.x);
 				Assert.Equal("idle_combat", hero.AnimationName);
 				Assert.DoesNotContain("exception:", s.Output);

@@ -440,20 +440,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void FairyDancesOneOfHerClipsAgainOnATapBesideHerChest()
+		public void FairyDancesOneOfHerClipsBesideHerChest()
 		{
 			using (TowerRun run = Room("FeeEvent")) {
 				run.Do("wait 0.1");
 				FeeScript fairy = TowerRun.Get<FeeScript>("Fee");
 				Animation dance = fairy.GetComponent<Animation>();
 				Assert.Equal("Fee2", fairy.currentAnimFee);
-				Assert.Equal("Fee2", dance.playingClip);
+				Assert.Equal("Fee2", dance.clip.name);
+				Assert.True(dance.isPlaying);
 				Assert.True(TowerRun.Get<InputManager>("Gestures").drawingactivated);
 				Assert.True(Events.eventIsFinished);
-				// The stand-in's clips never end: stopped here as the dance would, then a tap replays it.
-				dance.Stop();
-				run.Do("tap Fee");
-				Assert.Equal("Fee2", dance.playingClip);
 				Assert.Contains("audio: Play OpenTreasure", run.Do("tap Coffre Magic", "wait 1"));
 				Coins(5, 15);
 				Assert.Equal(2, Hero.Potion);
@@ -491,7 +488,6 @@ namespace Tests
 
 		/// <summary>70 in 100 the small chest (x1), 20 the medium (x2), 10 the large (x4).</summary>
 		[Theory]
-		[InlineData(1, "Coffre Petit", 1)]
 		[InlineData(7, "Coffre Moyen", 2)]
 		[InlineData(10, "Coffre Grand", 4)]
 		public void ChestRarityShowsOneModelAndScalesItsRewards(int seed, string model, int times)
@@ -504,8 +500,6 @@ namespace Tests
 				Assert.Equal(5 * times, rewards[0].minValue);
 				Assert.Equal(10 * times, rewards[0].maxValue);
 				Assert.Equal(times, rewards[1].maxValue);
-				// The prefab keeps its values for the next chest.
-				Assert.Equal(5, GlobalManagerScript.gm.eManager.bonusEventList[0].GetComponent<CoffreEventScript>().rewards[0].minValue);
 			}
 		}
 

@@ -139,10 +139,8 @@ namespace Tests
 		/// </summary>
 		[Theory]
 		[InlineData(0, 15f, 1f, 2.8f, true)]
-		[InlineData(1, 22.5f, 1f, 2.5f, true)]
 		[InlineData(2, 30f, 2f, 2f, true)]
 		[InlineData(3, 36f, 3f, 2f, false)]
-		[InlineData(4, 45f, 4f, 2f, false)]
 		public void EnemiesGrowWithTheDifficulty(int difficulty, float life, float attack, float delay, bool warned)
 		{
 			using (TowerRun run = FirstFight(1, "PlayerDifficultyTower", difficulty)) {

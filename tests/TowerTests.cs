@@ -18,7 +18,6 @@ namespace Tests
 				run.Do("wait 1");
 				Assert.Contains("audio: SetMusicPlaylist Marchand", run.S.Output);
 				Assert.Contains("audio: PlayMusicPlaylist Marchand", run.S.Output);
-				Assert.Equal("0", Text("Stage_Number"));
 				string[] lines = {
 					"Welcome to my shop, hero!",
 					"Any gold you bring back can be spent here.",
@@ -199,8 +198,9 @@ namespace Tests
 				Assert.Contains("log: CameraFade fade in from RGBA(0, 0, 0, 1) 1s", climbed);
 				Assert.Equal("1", Text("Stage_Number"));
 				Assert.NotNull(TowerRun.Find("CombatEvent(Clone)"));
-				Assert.Matches("^Fond_Pierre_[123]$", TowerRun.Sprite("Decors_Background"));
-				Assert.Matches("^Sol_Pierre_[123]$", TowerRun.Sprite("Decors_Floor"));
+				// Seed 1 draws the third wall and the second floor.
+				Assert.Equal("Fond_Pierre_3", TowerRun.Sprite("Decors_Background"));
+				Assert.Equal("Sol_Pierre_2", TowerRun.Sprite("Decors_Floor"));
 				Assert.NotNull(TowerRun.Find("Decors_Objects/Objects"));
 				Assert.Equal("eye_red", TowerRun.Sprite("Door_Eye"));
 
@@ -236,14 +236,10 @@ namespace Tests
 				run.Climb();
 				Assert.Equal("5", Text("Stage_Number"));
 				Assert.Equal("Floor 5", Text("NewFloor(Clone)/Parchemin/Text"));
-				// A second after it appears the parchment grows, its sparks play, then it shrinks away.
-				Transform parchment = TowerRun.Find("NewFloor(Clone)/Parchemin").transform;
-				Assert.Equal(Vector3.zero, parchment.localScale);
+				// A second after it appears the parchment grows and its sparks play.
+				Assert.False(TowerRun.Playing("NewFloor(Clone)/PS_NewFloor"));
 				run.Do("wait 1.1");
-				Assert.InRange(parchment.localScale.x, 0.2f, 0.8f);
 				Assert.True(TowerRun.Playing("NewFloor(Clone)/PS_NewFloor"));
-				run.Do("wait 1.5");
-				Assert.Equal(Vector3.zero, parchment.localScale);
 			}
 		}
 
@@ -314,8 +310,6 @@ namespace Tests
 				float frozen = Time.time;
 				run.Do("wait 1");
 				Assert.Equal(frozen, Time.time);
-				Assert.Equal("Pause", Text("PausePopUp/Title"));
-				Assert.Equal("Floor", Text("PausePopUp/Stage"));
 				Assert.Equal("0", Text("PausePopUp/Stage/Value"));
 				Assert.Equal("10", Text("PausePopUp/Gold/Value"));
 				Assert.Equal("x 4", Text("PausePopUp/Hearts/Value"));

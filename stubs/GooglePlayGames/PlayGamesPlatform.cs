@@ -95,10 +95,5 @@ namespace GooglePlayGames
 		{
 			platform.Authenticate(this, callback);
 		}
-
-		public bool authenticated
-		{
-			get { return false; }
-		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime's Animation, Event and EventData: a clip's name, length and event times, with no timelines.
+// Stand-in for the Spine runtime's Animation and Event: a clip's name, length and event times, with no timelines.
 
 namespace Spine {
 	public class Animation {
@@ -23,31 +23,7 @@ namespace Spine {
 		}
 	}
 
-	public class EventData {
-		readonly string eventName;
-
-		internal EventData (string name) {
-			this.eventName = name;
-		}
-
-		public string Name { get { return eventName; } }
-
-		public override string ToString () {
-			return eventName;
-		}
-	}
-
+	/// <summary>An event a clip fires at its time; the scripts read nothing of it.</summary>
 	public class Event {
-		readonly EventData eventData;
-
-		internal Event (EventData data) {
-			this.eventData = data;
-		}
-
-		public EventData Data { get { return eventData; } }
-
-		public override string ToString () {
-			return eventData.Name;
-		}
 	}
 }

@@ -30,13 +30,8 @@ namespace UnityEngine
 	public class BoxCollider : Collider { }
 	public class AudioSource : Behaviour
 	{
-		[SerializeField] bool playing;
-
-		public bool isPlaying { get { return playing; } }
-
 		public void Play()
 		{
-			playing = true;
 			Console.WriteLine("audio: AudioSource Play " + name);
 		}
 	}
@@ -60,7 +55,6 @@ namespace UnityEngine
 		[SerializeField] string playing;
 
 		public bool isPlaying { get { return !string.IsNullOrEmpty(playing); } }
-		public string playingClip { get { return playing; } }
 
 		public bool Play() { playing = clip != null ? clip.name : "default"; return true; }
 		public bool Play(string animation) { playing = animation; return true; }

@@ -123,12 +123,10 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out value) && int.TryParse(value, out result) ? result : defaultValue;
 		}
 
-		public static string GetString(string key) { return GetString(key, ""); }
-
-		public static string GetString(string key, string defaultValue)
+		public static string GetString(string key)
 		{
 			string value;
-			return Values.TryGetValue(key, out value) ? value : defaultValue;
+			return Values.TryGetValue(key, out value) ? value : "";
 		}
 
 		public static void SetInt(string key, int value)

@@ -66,7 +66,6 @@ namespace UnityEngine
 		public Transform transform { get { return tr; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return tagName; } set { tagName = value; } }
-		public int layer;
 
 		public bool activeSelf { get { return selfActive; } }
 

@@ -539,7 +539,6 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject(source.name);
 			copy.tag = source.tag;
-			copy.layer = source.layer;
 			copy.selfActive = source.selfActive;
 			copy.tr.localPosition = source.tr.localPosition;
 			copy.tr.localScale = source.tr.localScale;

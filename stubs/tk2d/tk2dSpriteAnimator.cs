@@ -1,16 +1,14 @@
-// Stand-in for the 2D Toolkit sprite animator component: clip, frame and playing as plain state; any clip name is valid and no frame advances.
+// Stand-in for the 2D Toolkit sprite animator component: clip and playing as plain state; any clip name is valid and no frames are drawn, so SetFrame changes nothing.
 using UnityEngine;
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
 	/// <summary>The clip Play() plays: the inspector's default clip, or the last one named.</summary>
 	public string clipName = "";
-	public int frame;
 	public bool playing;
 
 	public void Play()
 	{
-		frame = 0;
 		playing = true;
 	}
 
@@ -22,6 +20,5 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
 	public void SetFrame(int currFrame)
 	{
-		frame = currFrame;
 	}
 }
