@@ -4,15 +4,13 @@ namespace Spine {
 	public class Animation {
 		readonly string clipName;
 		readonly float clipDuration;
-		/// <summary>Event times, in order, and the event fired at each.</summary>
+		/// <summary>Event times, in order.</summary>
 		internal readonly float[] eventTimes;
-		internal readonly Event[] events;
 
-		internal Animation (string name, float duration, float[] eventTimes, Event[] events) {
+		internal Animation (string name, float duration, float[] eventTimes) {
 			this.clipName = name;
 			this.clipDuration = duration;
 			this.eventTimes = eventTimes;
-			this.events = events;
 		}
 
 		public string name { get { return clipName; } }

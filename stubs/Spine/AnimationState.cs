@@ -148,7 +148,7 @@ namespace Spine {
 				for (int k = (int)Math.Floor(from / duration); k <= last; k++) {
 					for (int j = 0; j < animation.eventTimes.Length; j++) {
 						float t = k * duration + animation.eventTimes[j];
-						if (t >= from && t < until && !FireEvent(trackIndex, entry, animation.events[j])) {
+						if (t >= from && t < until && !FireEvent(trackIndex, entry)) {
 							return false;
 						}
 					}
@@ -156,7 +156,7 @@ namespace Spine {
 			} else {
 				for (int j = 0; j < animation.eventTimes.Length; j++) {
 					float t = animation.eventTimes[j];
-					if (t >= from && t < until && t <= duration && !FireEvent(trackIndex, entry, animation.events[j])) {
+					if (t >= from && t < until && t <= duration && !FireEvent(trackIndex, entry)) {
 						return false;
 					}
 				}
@@ -164,10 +164,10 @@ namespace Spine {
 			return true;
 		}
 
-		bool FireEvent (int trackIndex, TrackEntry entry, Event e) {
+		bool FireEvent (int trackIndex, TrackEntry entry) {
 			EventDelegate handler = Event;
 			if (handler != null) {
-				handler(this, trackIndex, e);
+				handler(this, trackIndex, new Event());
 			}
 			return tracks[trackIndex].current == entry;
 		}

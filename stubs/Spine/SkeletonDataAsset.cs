@@ -24,11 +24,7 @@ public class SkeletonDataAsset : ScriptableObject {
 			}
 			float[] sortedTimes = (float[])(clip.eventTimes ?? new float[0]).Clone();
 			Array.Sort(sortedTimes);
-			Spine.Event[] events = new Spine.Event[sortedTimes.Length];
-			for (int i = 0; i < events.Length; i++) {
-				events[i] = new Spine.Event();
-			}
-			animations.Add(new Spine.Animation(clip.name, clip.duration, sortedTimes, events));
+			animations.Add(new Spine.Animation(clip.name, clip.duration, sortedTimes));
 		}
 		return new SkeletonData(animations);
 	}
