@@ -111,8 +111,7 @@ namespace Host
 		/// <summary>
 		/// A fire, a burning crate and a burning barrel, all three counted in firenumber (a crate or
 		/// barrel counts only as a child of "FireEvent"), and embers of one of two shapes. A tap takes
-		/// 6 from the flames' rates and a fire is out once its rate is below 0: 20 takes four taps (a
-		/// multiple of 6 would stop at 0 and never go out).
+		/// 6 from the flames' rates and a fire is out once its rate is 0 or below: 20 takes four taps.
 		/// </summary>
 		static GameObject FireRoom()
 		{

@@ -68,9 +68,8 @@ public class DecorsManagerScript : MonoBehaviour
     		d.ChoseTexture();
     	}
     	
-    	Debug.Log(gm.eManager.currentEvent);
-    	
     	if (gm != null){
+	    	Debug.Log(gm.eManager.currentEvent);
 	    	// Combat rooms and event 0 get a random object; other events use background and floor
 	    	// sprites named after the event.
 	    	if ( gm.eManager.currentEvent == Evenements.Combat || gm.eManager.currentEvent == 0)

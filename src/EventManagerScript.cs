@@ -139,7 +139,7 @@ public class EventManagerScript : MonoBehaviour
 				// are still added.
 				if(currentForceEvents < numberForceEvents)
 				{
-					GameObject eventClone = (GameObject)Instantiate(forceEvents[currentForceEvents], forceEvent.transform.position, transform.rotation);
+					GameObject eventClone = (GameObject)Instantiate(forceEvents[currentForceEvents], forceEvents[currentForceEvents].transform.position, transform.rotation);
 					eventClone.transform.parent = GameObject.Find("EventLoc").transform;
 					currentForceEvents++;
 				}

@@ -571,12 +571,12 @@ public class HeroScript : MonoBehaviour {
     {
         // This raises the cap by one and sets Life to the displayed heart count plus one. With
         // Life 2.5, heart is 3, so Life becomes 4.
-        if (heartMaxHero <= heartMax)
+        if (heartMaxHero < heartMax)
         {
-            PlayerPrefs.SetInt("HeroHeartMax", (int)heartMaxHero);
+            PlayerPrefs.SetInt("HeroHeartMax" + PlayerPrefs.GetInt("CurrentGameLevel"), (int)heartMaxHero);
             heartMaxHero += 1;
             heart += 1;
-            PlayerPrefs.SetInt("HeroHeartMax", (int)heartMaxHero + 1);
+            PlayerPrefs.SetInt("HeroHeartMax" + PlayerPrefs.GetInt("CurrentGameLevel"), (int)heartMaxHero);
             Life = heart;
         }
         // ActualizeHearts must run before CheckLife. It raises LifeMax first, so the new Life is

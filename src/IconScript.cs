@@ -115,12 +115,12 @@ public class IconScript : MonoBehaviour
     public void DesequiperObjet() {
 
     	var hero =  GlobalManagerScript.gm.hero.GetComponent<HeroScript>();
-		// Only the combined value is reduced here; the per-slot armour and weapon values stay as
-		// they were.
+		// The combined value is reduced here, and the slot's own value is cleared below.
 		hero.equipment_valeur -= cost;
 
 		if(type == TypeItem.Armor){
 			
+			hero.equipment_valeur_armor = 0;
 			hero.equipment_armortier = 0;
 			
 			hero.speedLoadShield = boost_speedLoadShield_start;
@@ -131,6 +131,7 @@ public class IconScript : MonoBehaviour
 
 		}else if(type == TypeItem.Weapon){
 			
+			hero.equipment_valeur_weapon = 0;
 			hero.equipment_weapontier = 0;
 			hero.Attack = boost_attack_start;
 			

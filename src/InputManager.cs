@@ -71,7 +71,7 @@ public class InputManager : MonoBehaviour
 		// fingerpressed or shieldBroken, so it can start DoPerfectBlock on every key press.
 		if(Input.GetKeyDown(KeyCode.Space))
 		{
-			if(!hs.isAttacking && Camera.main.name != "tk2dCamera_Cinematique" && Camera.main.name != "tk2dCamera_Menu" && hs.isAlive && !DialogueManager.dm.isDialogue && !Application.isLoadingLevel && Input.touchCount < 2 && !hs.disableDefenseMode)
+			if(Camera.main.name != "tk2dCamera_Cinematique" && Camera.main.name != "tk2dCamera_Menu" && !hs.isAttacking && hs.isAlive && !DialogueManager.dm.isDialogue && !Application.isLoadingLevel && Input.touchCount < 2 && !hs.disableDefenseMode)
 			{
 				fingerpressed = true;
 				hs.anim.state.SetAnimation (0, "defense", true);
@@ -82,7 +82,7 @@ public class InputManager : MonoBehaviour
 		}
 		if(Input.GetKeyUp(KeyCode.Space))
 		{
-			if(!hs.isAttacking && Camera.main.name != "tk2dCamera_Cinematique" && Camera.main.name != "tk2dCamera_Menu" && hs.isAlive && !Application.isLoadingLevel && Input.touchCount < 2)
+			if(Camera.main.name != "tk2dCamera_Cinematique" && Camera.main.name != "tk2dCamera_Menu" && !hs.isAttacking && hs.isAlive && !Application.isLoadingLevel && Input.touchCount < 2)
 			{
 				hs.PS_DefenseMode.Stop();
 				hs.bouclierOn = false;
@@ -969,12 +969,12 @@ public class InputManager : MonoBehaviour
 									es.entrycode = es.entrycode + gesture.Selection.GetComponent<TorcheCodeScript>().code;
 									es.torcheOn++;
                                     gesture.Selection.transform.Find("CFXM_DoubleFlameB").GetComponent<ParticleSystem>().Play();
-								}
-								if(es.order.ToString() == es.entrycode)
-								{
-									GameObject go = Instantiate(es.coffre, es.coffre.transform.position, es.coffre.transform.rotation) as GameObject;
-									go.name = "Coffre Magic";
-									go.transform.parent = GameObject.Find("EnigmeTorcheEvent(Clone)").transform;
+									if(es.order.ToString() == es.entrycode)
+									{
+										GameObject go = Instantiate(es.coffre, es.coffre.transform.position, es.coffre.transform.rotation) as GameObject;
+										go.name = "Coffre Magic";
+										go.transform.parent = GameObject.Find("EnigmeTorcheEvent(Clone)").transform;
+									}
 								}
 								if(es.torcheOn >= 4)
 								{
@@ -985,10 +985,10 @@ public class InputManager : MonoBehaviour
 							{
 								if(gesture.Selection.GetComponent<ParticleSystem>().emissionRate > 0)
 								{
-									// Each tap lowers the three flame layers by 6. The fire only
-									// counts as out once the main rate drops below 0, for example
-									// after 6 taps from a rate of 30, and firenumber never goes
-									// below 0.
+									// Each tap lowers the three flame layers by 6. The fire
+									// counts as out once the main rate reaches 0 or below, for
+									// example after 5 taps from a rate of 30, and firenumber never
+									// goes below 0.
 									gesture.Selection.GetComponent<ParticleSystem>().emissionRate = gesture.Selection.GetComponent<ParticleSystem>().emissionRate - 6;
 								}
 								if(gesture.Selection.transform.FindChild ("InnerFlame").GetComponent<ParticleSystem>().emissionRate > 0)
@@ -999,7 +999,7 @@ public class InputManager : MonoBehaviour
 								{
 									gesture.Selection.transform.FindChild ("Small flames").GetComponent<ParticleSystem>().emissionRate = gesture.Selection.transform.FindChild ("Small flames").GetComponent<ParticleSystem>().emissionRate - 6;
 								}
-								if(gesture.Selection.GetComponent<ParticleSystem>().emissionRate < 0 && gesture.Selection.transform.parent.GetComponent<FireEventScript>().firenumber > 0)
+								if(gesture.Selection.GetComponent<ParticleSystem>().emissionRate <= 0 && gesture.Selection.transform.parent.GetComponent<FireEventScript>().firenumber > 0)
 								{
 									gesture.Selection.transform.parent.GetComponent<FireEventScript>().firenumber--;
 									gesture.Selection.GetComponent<BoxCollider>().enabled = false;
@@ -1138,7 +1138,7 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	void OnLongPress(LongPressGesture gesture)
 	{
-		if(gesture.Selection.tag == "Enemy" && hs.isAlive && !hs.isAttacking && gmscript.eManager.isCombatEvent && !hs.disableChargeAtk && !DialogueManager.dm.isDialogue)
+		if(gesture.Selection != null && gesture.Selection.tag == "Enemy" && hs.isAlive && !hs.isAttacking && gmscript.eManager.isCombatEvent && !hs.disableChargeAtk && !DialogueManager.dm.isDialogue)
 		{
 			hs.isChargedAttackOn = true;
 			isOnLongPress = true;
@@ -1171,7 +1171,7 @@ public class InputManager : MonoBehaviour
 			}
 			fingerpressed = false;
 		}
-		if(hs.isAlive && !hs.isAttacking && gmscript.eManager.isCombatEvent && gesture.Selection.tag == "Enemy")
+		if(hs != null && hs.isAlive && !hs.isAttacking && gmscript.eManager.isCombatEvent && gesture.Selection != null && gesture.Selection.tag == "Enemy")
 		{
 			// A charge released before any damage has built up, so chargedBoostDMG is still 0, is
 			// cancelled without attacking.
@@ -1188,13 +1188,13 @@ public class InputManager : MonoBehaviour
 			}
 		}
 
-		// The charge particle systems stop unconditionally, so they never keep playing after the
-		// finger lifts, even when the hero is dead or already attacking.
-		if(hs.PS_ChargeAtk.isPlaying)
+		// The charge particle systems stop wherever there is a hero, so they never keep playing
+		// after the finger lifts, even when the hero is dead or already attacking.
+		if(hs != null && hs.PS_ChargeAtk.isPlaying)
 		{
 			hs.PS_ChargeAtk.Stop();
 		}
-		if(hs.PS_BoostAtk.isPlaying)
+		if(hs != null && hs.PS_BoostAtk.isPlaying)
 		{
 			hs.PS_BoostAtk.Stop();
 		}
@@ -1210,7 +1210,7 @@ public class InputManager : MonoBehaviour
 		{
 			if (gesture.Direction == FingerGestures.SwipeDirection.Left || gesture.Direction == FingerGestures.SwipeDirection.Right)
 			{
-				if(!DialogueManager.dm.isDialogue && !Application.isLoadingLevel && gmscript.eManager.isCombatEvent && !hs.isAttacking && !hs.isChargedAttackOn && !hs.disableSwipeAtk)
+				if(!DialogueManager.dm.isDialogue && !Application.isLoadingLevel && gmscript != null && gmscript.eManager.isCombatEvent && !hs.isAttacking && !hs.isChargedAttackOn && !hs.disableSwipeAtk)
 				{
 					// In the swipe tutorial each swipe lights the next "Swipe" + count sprite. The
 					// count starts at 1, so the objects must be named Swipe1, Swipe2 and so on.
@@ -1234,7 +1234,7 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	void OnFingerDown(FingerDownEvent gesture)
 	{
-		if(Camera.main.name != "tk2dCamera_Cinematique" && Camera.main.name != "tk2dCamera_Menu" && gesture.Selection.tag == "Player" && hs.isAlive && !hs.isAttacking && !DialogueManager.dm.isDialogue && !Application.isLoadingLevel  && Input.touchCount < 2 && !hs.shieldBroken && !fingerpressed && !hs.disableDefenseMode)
+		if(Camera.main.name != "tk2dCamera_Cinematique" && Camera.main.name != "tk2dCamera_Menu" && gesture.Selection != null && gesture.Selection.tag == "Player" && hs.isAlive && !hs.isAttacking && !DialogueManager.dm.isDialogue && !Application.isLoadingLevel  && Input.touchCount < 2 && !hs.shieldBroken && !fingerpressed && !hs.disableDefenseMode)
 		{
 			fingerpressed = true;
 			hs.anim.state.SetAnimation (0, "defense", true);

@@ -12,7 +12,7 @@ public class RandomEventScript : MonoBehaviour
     }
     /// <summary>
     /// Rerolls until it finds a boss not in the known list. Events and bosses are paired by index
-    /// and must be the same length. If every boss is already known, the recursion never ends.
+    /// and must be the same length. Once every boss is known, the first roll is taken.
     /// </summary>
     void LaunchRandomizer()
     {
@@ -31,7 +31,7 @@ public class RandomEventScript : MonoBehaviour
                 TimesKnown++;
             }            
         }
-        if (TimesKnown > 0)
+        if (TimesKnown > 0 && Array.Exists(bosses, boss => !CombatManager.cm.enemyKnown.Contains(boss)))
         {
             LaunchRandomizer();
         }

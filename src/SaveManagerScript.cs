@@ -138,6 +138,8 @@ public class SaveManagerScript : MonoBehaviour {
 			data.heart = 0;
 			data.coin = 0;
 			data.coincontinued = 0;
+			data.stage = 0;
+			data.stagecontinued = 0;
 			data.deaths = 0;
 			data.kills = 0;
 			data.rankmax = 0;

@@ -27,7 +27,7 @@ public class VictoryScript : MonoBehaviour {
 
 		// A heart max of 3 cancels the +30000; each heart above it costs 10000, each armor or
 		// weapon tier 20000, so this can go negative.
-		int stage_score = heroScoreMaxPalier + (heroHeartScorePalier - PlayerPrefs.GetInt("HeroHeartMax") * 10000 + 30000) - PlayerPrefs.GetInt("HeroDeaths") * malusPerHeroDeath + (armorScorePalier - 20000 * hs.equipment_armortier) + (weaponScorePalier - 20000 * hs.equipment_weapontier);
+		int stage_score = heroScoreMaxPalier + (heroHeartScorePalier - PlayerPrefs.GetInt("HeroHeartMax" + PlayerPrefs.GetInt("CurrentGameLevel")) * 10000 + 30000) - PlayerPrefs.GetInt("HeroDeaths") * malusPerHeroDeath + (armorScorePalier - 20000 * hs.equipment_armortier) + (weaponScorePalier - 20000 * hs.equipment_weapontier);
 		int kill_score = PlayerPrefs.GetInt("MobKilled") * costMobKilled;
 		int gold_score = hs.Coin;
 		// Difficulty 0 multiplies by 1 and difficulty 2 by 3, so 1000 points become 3000. A
@@ -148,7 +148,7 @@ public class VictoryScript : MonoBehaviour {
 		
 		// These resets must follow the switches above, which read CurrentGameLevel; it is cleared
 		// last.
-		PlayerPrefs.SetInt("BestScore"+SaveManagerScript.SaveManager.save_CurrentSlot, total_score);
+		if(total_score > PlayerPrefs.GetInt("BestScore"+SaveManagerScript.SaveManager.save_CurrentSlot)) PlayerPrefs.SetInt("BestScore"+SaveManagerScript.SaveManager.save_CurrentSlot, total_score);
 		PlayerPrefs.SetInt("HeroHeartMax" + PlayerPrefs.GetInt("CurrentGameLevel"), 3);
 		PlayerPrefs.SetInt("PlayerCoinSave" + PlayerPrefs.GetInt("CurrentGameLevel"), 0);
 		PlayerPrefs.SetInt("HeroDeaths", 0);

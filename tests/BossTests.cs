@@ -318,17 +318,19 @@ namespace Tests
 			using (TowerRun run = Forced("RandomBossEvent")) {
 				RandomEventScript random = Host.Build.Prefabs["RandomBossEvent"].GetComponent<RandomEventScript>();
 				run.Do("set Hero HeroScript Attack 1000");
-				// Four rooms meet the four bosses, each once, whatever the rolls.
-				for (int i = 1; i <= 4; i++) {
+				// Four rooms meet the four bosses, each once, whatever the rolls; a fifth meets one again.
+				for (int i = 1; i <= 5; i++) {
 					Assert.NotNull(TowerRun.Find("EventLoc/RandomBossEvent(Clone)"));
 					Assert.Equal(i, CombatManager.cm.enemyKnown.Count);
-					if (i < 4) {
+					if (i == 4) {
+						foreach (GameObject boss in random.bosses) {
+							Assert.Single(CombatManager.cm.enemyKnown, boss);
+						}
+					}
+					if (i < 5) {
 						run.Until(() => Events.eventIsFinished, 120, "swipe left", "wait 1", "tap DM_Box", "tap DM_CloseDialBtn");
 						run.Climb();
 					}
-				}
-				foreach (GameObject boss in random.bosses) {
-					Assert.Single(CombatManager.cm.enemyKnown, boss);
 				}
 			}
 		}

@@ -177,6 +177,15 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ShieldKeySwipeAndTouchesOnNothingLeaveTheMenuAlone()
+		{
+			using (Session s = OpenBook()) {
+				string said = s.Do("key space down", "wait 0.1", "key space up", "wait 0.1", "longpress Nothing", "fingerdown Nothing", "fingerup Nothing", "swipe left 2000", "wait 0.1");
+				Assert.DoesNotContain("exception:", said);
+			}
+		}
+
+		[Fact]
 		public void LanguageWithoutItsFileReadsEnglish()
 		{
 			CultureInfo saved = CultureInfo.CurrentCulture;

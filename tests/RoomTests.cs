@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -53,6 +54,21 @@ namespace Tests
 				int coins = Hero.Coin;
 				Assert.DoesNotContain("OpenTreasure", run.Do("tap Coffre Petit", "wait 1"));
 				Assert.Equal(coins, Hero.Coin);
+			}
+		}
+
+		[Fact]
+		public void ForcedEventsComeOneAFloorInTheirOrder()
+		{
+			using (TowerRun run = new TowerRun()) {
+				run.CloseWelcome();
+				Events.forceMultipleEvents = true;
+				Events.forceEvents = new[] { Host.Build.Prefabs["CoffreEvent"], Host.Build.Prefabs["NothingEvent"] };
+				Events.numberForceEvents = 2;
+				run.Climb();
+				Assert.NotNull(TowerRun.Find("EventLoc/CoffreEvent(Clone)"));
+				run.Climb();
+				Assert.NotNull(TowerRun.Find("EventLoc/NothingEvent(Clone)"));
 			}
 		}
 
@@ -144,6 +160,9 @@ namespace Tests
 				Assert.Equal(4, riddle.torcheOn);
 				Assert.Equal(order, riddle.entrycode);
 				Assert.Equal("EnigmeTorcheEvent(Clone)", TowerRun.Find("Coffre Magic").transform.parent.name);
+				// A lit torch tapped again brings no second chest.
+				run.Do("tap Applique" + order[3] + "/TorcheCode");
+				Assert.Single(TowerRun.Find("EnigmeTorcheEvent(Clone)").transform.Cast<Transform>(), t => t.name == "Coffre Magic");
 				Assert.Contains("audio: Play OpenTreasure", run.Do("tap Coffre Magic", "wait 1"));
 				Coins(20, 30);
 				Assert.InRange(Hero.Potion, 2, 3);
@@ -161,8 +180,9 @@ namespace Tests
 				Assert.Equal(2.5f, Hero.Life);
 
 				FireEventScript fire = TowerRun.Get<FireEventScript>("FireEvent");
-				run.Do("tap Fire", "tap Fire", "tap Fire");
-				Assert.Equal(2, TowerRun.Get<ParticleSystem>("Fire").emissionRate);
+				// A rate of 30 is out at 0, on the fifth tap.
+				run.Do("set Fire ParticleSystem emissionRate 30", "tap Fire", "tap Fire", "tap Fire", "tap Fire");
+				Assert.Equal(6, TowerRun.Get<ParticleSystem>("Fire").emissionRate);
 				Assert.Equal(3, fire.firenumber);
 				run.Do("tap Fire");
 				Assert.False(Tappable("Fire"));

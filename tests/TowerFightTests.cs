@@ -26,6 +26,8 @@ namespace Tests
 				EnemyScript slime = Slime;
 				Assert.Equal(30, slime.life);
 				Assert.Equal(1, GlobalManagerScript.gm.eManager.howmanyenemies);
+				// Touches on empty space select nothing and do nothing.
+				run.Do("fingerdown Nothing", "longpress Nothing", "fingerup Nothing");
 
 				Assert.Contains("audio: Play HitMonster", run.Do("tap Monster_Slime(Clone)", "wait 0.8"));
 				Assert.Equal(20, slime.life);

@@ -141,6 +141,7 @@ namespace Tests
 				Assert.Equal(Vector3.zero, TowerRun.Find("fond5").transform.localScale);
 				run.Do("tap Buy_Button", "tap Buy_Button");
 				Assert.Equal(6, TowerRun.Hero.heartMaxHero);
+				Assert.Equal("6", Int("HeroHeartMax1"));
 				Assert.Equal(120, TowerRun.Hero.Coin);
 				// At the cap of six hearts the heart cannot be bought, coins or not.
 				Assert.Null(TowerRun.Find("Buy_Button"));
@@ -150,6 +151,11 @@ namespace Tests
 				Assert.Equal("40", Text("BuyCoinIcon/Value"));
 				Assert.Null(TowerRun.Find("Buy_Button"));
 				Assert.NotNull(TowerRun.Find("NoBuy_Button"));
+
+				// The hearts bought are the level's on the next start.
+				run.Load("tower1", 1);
+				run.Do("wait 0.1");
+				Assert.Equal(6, TowerRun.Hero.heartMaxHero);
 			}
 		}
 
@@ -375,12 +381,11 @@ namespace Tests
 
 				run.Do("set Hero HeroScript stage 10");
 				string won = run.Climb();
-				// 10000; hearts 20000 + 30000 - 10000 x 5 (buying one stores 5); the jerkin's tier
-				// 60000 - 20000; no sword 60000.
-				Assert.Equal("110000", Text("VictoryPopUp/Floors/Value"));
+				// 10000; hearts 20000 + 30000 - 10000 x 4; the jerkin's tier 60000 - 20000; no sword 60000.
+				Assert.Equal("120000", Text("VictoryPopUp/Floors/Value"));
 				Assert.Equal("100", Text("VictoryPopUp/Kills/Value"));
 				Assert.Equal(gold.ToString(), Text("VictoryPopUp/Gold/Value"));
-				int total = (110000 + 100 + gold) * 4;
+				int total = (120000 + 100 + gold) * 4;
 				Assert.Equal(total.ToString(), Text("VictoryPopUp/Total/Value"));
 				Assert.Equal("x4", Text("DifficultyBonus"));
 				Assert.Contains("social: ReportScore " + total + " LEADERBOARD_ID_GLOBAL -> false", won);
