@@ -68,7 +68,7 @@ public class BombScript : MonoBehaviour {
 		
 		
 		//Dommage
-		if(GlobalManagerScript.gm.hero.GetComponent<HeroScript>().Life > 0.5f)
+		if(GlobalManagerScript.gm.hero.GetComponent<HeroScript>().Life > 1)
 			GlobalManagerScript.gm.hero.GetComponent<HeroScript>().Life -= 1;
 		
 		Destroy(gameObject);

@@ -203,7 +203,7 @@ public class BossDragonScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(isAlive && gmscript.hero.GetComponent<HeroScript>().isAlive){
-			if(!isDoingSomething){
+			if(!isDoingSomething && isStarted){
 				isDoingSomething = true;
 				// With an empty patterns array the flag stays set and the boss never acts.
 				if(patterns.Length > 0){
@@ -265,9 +265,12 @@ public class BossDragonScript : MonoBehaviour {
 		if(anim.AnimationName == "attaque" || anim.AnimationName == "magie"){
 			
 			if(hs.isPerfectBlock){
-				// This cancels the running sequence and action. Stunned later clears
-				// isDoingSomething, which lets a new pattern start.
+				// This cancels the running sequence and action, so what Attaque resets after its
+				// clip is reset here. Stunned later clears isDoingSomething, which lets a new
+				// pattern start.
 				StopAllCoroutines();
+				attackShieldDamage = 0;
+				startAnimDragon = true;
 				StartCoroutine(Stunned(0f,stunDuration));
 				hs.PS_PerfectBlock.Play();
 				GameObject.Find("PerfectText").GetComponent<ParticleSystem>().Play();
@@ -323,7 +326,8 @@ public class BossDragonScript : MonoBehaviour {
     }
 	
 	IEnumerator Attaque(float delay){
-		// Only during Attaque is this 30. It is reset to 0 once the clip has played.
+		// Only during Attaque is this 30. It is reset to 0 once the clip has played, or by a
+		// perfect block that cuts it short.
 		attackShieldDamage = 30;
 		yield return new WaitForSeconds(delay);
 		startAnimDragon = false;

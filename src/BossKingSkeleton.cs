@@ -136,7 +136,7 @@ public class BossKingSkeleton : MonoBehaviour {
 		GameObject newArmy = Instantiate (TpArmy, tempPos, TpArmy.transform.rotation) as GameObject;
 		// The name must match the lookups in FixedUpdate and DestroySkeletonArmy. Only "_0" and
 		// "_1" are ever searched for.
-		newArmy.name = "SkeletonArmy_" + armyCount;
+		newArmy.name = "SkeletonArmy_" + posToInvoke;
 		// Summoned minions drop no rewards.
 		SetRewardsToZero (newArmy.GetComponent<EnemyScript> ());
 		newArmy.transform.parent = GameObject.Find ("EventLoc").transform;

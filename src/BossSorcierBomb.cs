@@ -14,7 +14,7 @@ public class BossSorcierBomb : MonoBehaviour {
 	public int howmanygenerator;
 	public GameObject bomb;
 	GlobalManagerScript gm;
-	bool end;
+	bool end = true;
 	public bool bombingEnd;
 	GameObject trash;
 	// Use this for initialization

@@ -53,9 +53,9 @@ public class BossVampireManager : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
-		// DisVampire lowers palier before its first yield, so this condition fails on the next
-		// tick.
-		if(vampScript != null && vampScript.life <= palier && vampScript.life > 0){
+		// DisVampire raises defenseMode before its first yield, so this condition fails on the
+		// next tick even when one hit crossed two thresholds; the next split waits for the re-form.
+		if(vampScript != null && vampScript.life <= palier && vampScript.life > 0 && !vampScript.defenseMode){
 			StartCoroutine(DisVampire(1));	
 		}
 		// Re-forms only after the vampire has been destroyed and the bat count has fallen back to
@@ -141,6 +141,9 @@ public class BossVampireManager : MonoBehaviour {
 		CombatManager.cm.actualEnemy = vampire;
 		vampScript = vampire.GetComponent<EnemyScript>();
 		
+		// The copy's Start runs first: it scales its life and hooks Dealdamage, which the lines
+		// below set back for the re-form (ReadyVampire hooks Dealdamage again).
+		yield return null;
 		vampScript.anim.state.Start += StartAnim;
 		vampScript.anim.state.End += EndAnim;
 		vampScript.anim.state.SetAnimation(0, "changeformeInverse", false);
@@ -170,6 +173,7 @@ public class BossVampireManager : MonoBehaviour {
 		vampire.GetComponent<EnemyScript>().enabled = true;
 		vampScript.defenseMode = false;
 		vampScript.isDoingSomething = false;
+		vampScript.anim.state.Event += vampScript.Dealdamage;
 		HeroScript.script.disableChargeAtk = false;
 	}
 	

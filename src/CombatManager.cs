@@ -148,10 +148,10 @@ public class CombatManager : MonoBehaviour
 		if (actualEnemyGO != null){
 			// The x2 check comes first, so an enemy enters the x3 list only on a later meeting
 			// once it is already in the x2 list.
-			if (eNumber >= minToMultibattlex2 && !enemyMultibattleListx2.Contains(ae) &&	actualEnemyGO.GetComponent<EnemyScript>().onlySoloBattle	== false){
+			if (eNumber >= minToMultibattlex2 && !enemyMultibattleListx2.Contains(ae) &&	ae.GetComponent<EnemyScript>().onlySoloBattle	== false){
 				enemyMultibattleListx2.Add(ae);
-				maxEnemies = 2;
-			} else if (eNumber >= minToMultibattlex3 && !enemyMultibattleListx3.Contains(ae) && actualEnemyGO.GetComponent<EnemyScript>().onlySoloBattle	== false){
+				maxEnemies = Math.Max(maxEnemies, 2);
+			} else if (eNumber >= minToMultibattlex3 && !enemyMultibattleListx3.Contains(ae) && ae.GetComponent<EnemyScript>().onlySoloBattle	== false){
 				enemyMultibattleListx3.Add(ae);
 				maxEnemies = 3;
 			}

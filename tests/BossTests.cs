@@ -14,7 +14,12 @@ namespace Tests
 		/// <summary>The room forced onto floor 1, the hero in god mode.</summary>
 		static TowerRun Forced(string room, params object[] prefs)
 		{
-			TowerRun run = new TowerRun(1, 1, prefs);
+			return Forced(1, room, prefs);
+		}
+
+		static TowerRun Forced(int seed, string room, params object[] prefs)
+		{
+			TowerRun run = new TowerRun(seed, 1, prefs);
 			run.CloseWelcome();
 			run.Do("set Hero HeroScript isGodMode true", "set EventManager EventManagerScript forceAnEvent true", "set EventManager EventManagerScript forceEvent " + room);
 			run.Climb();
@@ -178,6 +183,40 @@ namespace Tests
 		}
 
 		[Fact]
+		public void VampireHitPastTwoQuartersAtOnceSplitsOnceThenAgainOnceReformed()
+		{
+			using (TowerRun run = Forced("BossVampireEvent")) {
+				BossVampireManager manager = Get<BossVampireManager>("BossVampireManager");
+				// 80 down to 35 at one hit: past both 60 and 40.
+				run.Do("set Hero HeroScript Attack 45", "tap Vampire");
+				run.Until(() => manager.batCount > 0, 5);
+				Assert.Equal(3, manager.batCount);
+				run.Do("wait 2.5");
+				run.Until(() => manager.batCount == 0, 20, "swipe left", "wait 1");
+				run.Until(() => manager.batCount > 0, 10);
+				Assert.Equal(4, manager.batCount);
+			}
+		}
+
+		[Fact]
+		public void ReformingVampireKeepsItsLifeAndHurtsNoOne()
+		{
+			// Very easy halves the vampire's life once, not again when it re-forms.
+			using (TowerRun run = Forced("BossVampireEvent", "PlayerDifficultyTower", 0)) {
+				BossVampireManager manager = Get<BossVampireManager>("BossVampireManager");
+				run.Do("set Hero HeroScript isGodMode false");
+				run.Until(() => manager.batCount > 0, 10, "tap Vampire", "wait 0.7");
+				run.Do("wait 2.5");
+				run.Until(() => manager.batCount == 0, 20, "swipe left", "wait 1");
+				float life = TowerRun.Hero.Life;
+				run.Until(() => manager.vampire != null, 5);
+				run.Do("wait 1.5");
+				Assert.Equal(life, TowerRun.Hero.Life);
+				Assert.Equal(30, manager.vampire.GetComponent<EnemyScript>().life);
+			}
+		}
+
+		[Fact]
 		public void KingSkeletonSummonsTwoRisingMinionsThatDieWithHim()
 		{
 			using (TowerRun run = Forced("BossKingSkeletonEvent")) {
@@ -245,8 +284,8 @@ namespace Tests
 		[Fact]
 		public void DragonTalksFightsDiesSavesTheKillToTheSlotAndShowsVictory()
 		{
-			// With seed 3 the dragon both bites and breathes fire before it falls.
-			using (Session s = new Session("MainMenu", 3)) {
+			// With seed 1 the dragon both bites and breathes fire before it falls.
+			using (Session s = new Session("MainMenu", 1)) {
 				PlayerPrefs.SetInt("TutoDone", 1);
 				PlayerPrefs.SetInt("PlayerUnlockedLevel", 9);
 				s.Do("wait 3", "tap Button_StartGrimWar", "wait 0.1", "tap Piece9", "tap Bouton_Start", "wait 1.2");
@@ -291,6 +330,44 @@ namespace Tests
 				Assert.True(GlobalManagerScript.gm.victoryPopUp.activeSelf);
 				Assert.Equal(HeroScript.script.Coin.ToString(), GameObject.Find("VictoryPopUp/Gold/Value").GetComponent<tk2dTextMesh>().text);
 				Assert.Contains("social: ReportProgress ACHIEVEMENT_ID_LEVEL_9 100", s.Output);
+			}
+		}
+
+		[Fact]
+		public void DragonRollsNoPatternBeforeItsTalk()
+		{
+			// With seed 2 a roll before the talk would be a bite, its shield damage left at 30.
+			using (TowerRun run = Forced(2, "SceneFinaleEvent")) {
+				Assert.Equal(0, Get<BossDragonScript>("Dragon").attackShieldDamage);
+			}
+		}
+
+		[Fact]
+		public void PerfectBlockOnTheDragonsBiteEndsItsShieldDamageAndGivesBackItsSmoke()
+		{
+			using (TowerRun run = Forced("SceneFinaleEvent")) {
+				BossDragonScript dragon = Get<BossDragonScript>("Dragon");
+				run.Do("wait 1");
+				Talk(run, 3);
+				run.Do("wait 2");
+				Talk(run, 2);
+				run.Until(() => dragon.anim.AnimationName == "attaque", 30);
+				// The bite lands 0.7 s in: raised 0.1 s before, the shield is perfect.
+				run.Do("wait 0.6", "fingerdown Hero", "wait 0.2");
+				Assert.True(dragon.isStunned);
+				Assert.Equal(0, dragon.attackShieldDamage);
+				Assert.True(TowerRun.Playing("Fumee/PS_Fumee"));
+			}
+		}
+
+		[Fact]
+		public void ABombSparesTheHeroOnHisLastHeart()
+		{
+			using (TowerRun run = Forced("BombEvent")) {
+				run.Do("set Hero HeroScript isGodMode false", "set Hero HeroScript Life 1");
+				run.Until(() => Events.eventIsFinished, 30);
+				Assert.True(TowerRun.Hero.isAlive);
+				Assert.Equal(1, TowerRun.Hero.Life);
 			}
 		}
 
@@ -407,10 +484,9 @@ namespace Tests
 				Assert.All(trash.Cast<Transform>(), b => Assert.Equal("BossBomb", b.name));
 				run.Until(() => bombs.howmanybombs == 0, 15);
 				Assert.NotNull(TowerRun.Find("PS_BombExplosion(Clone)"));
-				// Each wave ends one up, from 2 to 3 bombs; the count before the first wave already
-				// counts as a wave over, so the first is 3 to 4 bombs and the second 4 to 5.
-				Assert.InRange(first, 3, 4);
-				Assert.InRange(second, 4, 5);
+				// Each wave ends one up: the first is 2 to 3 bombs, the second 3 to 4.
+				Assert.InRange(first, 2, 3);
+				Assert.InRange(second, 3, 4);
 			}
 		}
 
@@ -451,12 +527,13 @@ namespace Tests
 				Assert.True(king.isReadyToInvoke);
 				Assert.Equal(2, king.armyCount);
 				Assert.Equal(3, GameObject.FindGameObjectsWithTag("Enemy").Length);
-				// A fallen minion frees its place once, and the next summon fills it.
+				// A fallen minion frees its place once, and the next summon fills it under its name.
 				run.Do("set SkeletonArmy_0 EnemyScript life 0");
 				run.Until(() => GameObject.Find("SkeletonArmy_0") == null, 5);
 				Assert.Equal(1, king.armyCount);
 				run.Until(() => king.armyCount == 2, 5);
 				Assert.Equal(3, GameObject.FindGameObjectsWithTag("Enemy").Length);
+				Assert.NotNull(GameObject.Find("SkeletonArmy_0"));
 			}
 		}
 

@@ -219,6 +219,26 @@ namespace Tests
 					run.Climb();
 				}
 				Assert.Equal(new[] { 1, 2, 3 }, fights);
+				// A lone skeleton, met for the first time on floor 3, joins the twos and leaves the threes open.
+				run.WinFight();
+				run.Do("wait 3", "set CombatManager CombatManager rdmPalier3a 100", "set Hero HeroScript stage 2");
+				run.Climb();
+				Assert.Equal(2, CombatManager.cm.enemyMultibattleListx2.Count);
+				Assert.Equal(3, CombatManager.cm.maxEnemies);
+			}
+		}
+
+		/// <summary>A boss met in the random boss room, fighting alone, never joins the groups.</summary>
+		[Fact]
+		public void BossesOfTheRandomBossRoomNeverComeInGroups()
+		{
+			using (TowerRun run = FirstFight(2, "PlayerDifficultyTower", 4)) {
+				run.Do("set Hero HeroScript Attack 1000", "set Hero HeroScript isGodMode true");
+				run.WinFight();
+				run.Do("wait 3", "set EventManager EventManagerScript forceAnEvent true", "set EventManager EventManagerScript forceEvent RandomBossEvent");
+				run.Climb();
+				Assert.Equal(2, CombatManager.cm.enemyKnown.Count);
+				Assert.Single(CombatManager.cm.enemyMultibattleListx2);
 			}
 		}
 	}
