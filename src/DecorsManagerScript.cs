@@ -70,9 +70,9 @@ public class DecorsManagerScript : MonoBehaviour
     	
     	if (gm != null){
 	    	Debug.Log(gm.eManager.currentEvent);
-	    	// Combat rooms and event 0 get a random object; other events use background and floor
+	    	// Combat and Nothing rooms get a random object; other events use background and floor
 	    	// sprites named after the event.
-	    	if ( gm.eManager.currentEvent == Evenements.Combat || gm.eManager.currentEvent == 0)
+	    	if ( gm.eManager.currentEvent == Evenements.Combat || gm.eManager.currentEvent == Evenements.Nothing)
 	    	{
 	    		LoadObjects();
 	    		

@@ -154,8 +154,8 @@ public class MarchandEventScript : MonoBehaviour {
 
 	public void Showstats(IconScript item)
 	{
-		// Type 0 shows no stats. Any other type shows the comparison.
-		if(item.type != 0)
+		// The Default type shows no stats. Any other type shows the comparison.
+		if(item.type != TypeItem.Default)
 		{
 			AfficherItemStats(true);
 			DefineStats(item);

@@ -58,11 +58,11 @@ public class RewardManager : MonoBehaviour
 				GameObject gb = Instantiate(r.feedback.gb, pos, r.feedback.gb.transform.rotation) as GameObject;
 				gb.transform.FindChild("Value").GetComponent<tk2dTextMesh>().text = string.Empty + value;
 				gb.transform.FindChild("Value").GetComponent<tk2dTextMesh>().Commit();
-                if (r.feedback.type.ToString() == "Gold")
+                if (r.feedback.type == RewardType.Gold)
 				{
 					ShowHowManyGoldPlayer(value);
 				}
-				if (r.feedback.type.ToString() == "Potion")
+				if (r.feedback.type == RewardType.Potion)
 				{
                     HeroScript.script.ManagePotions(value);
 				}
