@@ -37,7 +37,7 @@ public class BossSorcierBomb : MonoBehaviour {
 			GameObject generator = GameObject.Find("BombGenerator" + generatornum);
 			GameObject newbomb = Instantiate(bomb, generator.transform.position, transform.rotation) as GameObject;
 			Quaternion qt = newbomb.transform.rotation;
-			qt.eulerAngles = new Vector3(0f, 0f, (float)UnityEngine.Random.Range(-360,360));
+			qt.eulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(-360,360));
 			newbomb.transform.rotation = qt;
 			
 			newbomb.name = ("BossBomb");

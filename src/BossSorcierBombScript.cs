@@ -24,7 +24,7 @@ public class BossSorcierBombScript : MonoBehaviour {
 			yield return new WaitForSeconds(1);
 			// 100 * 0.01 is 1, so each second shortens the blink by starttime / timetoexplode.
 			// Example: 1 / 4 gives 0.25 per second, so the blink gets faster.
-			timetoturnred -= (float)100/timetoexplode * 0.01f * starttime;
+			timetoturnred -= 100/timetoexplode * 0.01f * starttime;
 		}
 		StartCoroutine (Explosion ());
 	}

@@ -224,8 +224,7 @@ public class DialogueManager : MonoBehaviour {
                 }
             }
         }
-        Vector3 dmpos = posDM[posScreen].transform.position;
-		DM_pos.transform.position = dmpos;
+		DM_pos.transform.position = posDM[posScreen].transform.position;
 	}
 
 	public void DisplayImage(string imgName) {
@@ -240,8 +239,7 @@ public class DialogueManager : MonoBehaviour {
 		if(AlwaysHide != null) {
 			if(!toHide) {
 				for(int i=0; i<AlwaysHide.Length; i++) {
-					Vector3 posA = AlwaysHidePos[0].transform.position;
-					AlwaysHide[i].transform.position = posA;
+					AlwaysHide[i].transform.position = AlwaysHidePos[0].transform.position;
 				}
 			} else {
 				for(int i=0; i<AlwaysHide.Length; i++) {
@@ -263,8 +261,7 @@ public class DialogueManager : MonoBehaviour {
 				}
 			} else {
 				for(int i=0; i<InterfaceToHide.Length; i++) {
-					Vector3 poswat = InterfacePos[i].transform.position;
-					InterfaceToHide[i].transform.position = poswat;
+					InterfaceToHide[i].transform.position = InterfacePos[i].transform.position;
 				}
 			}
 		}

@@ -16,8 +16,7 @@ public class RandomEventScript : MonoBehaviour
     /// </summary>
     void LaunchRandomizer()
     {
-        int nbrand = UnityEngine.Random.Range(0,events.Length);
-	    temp = nbrand;
+        temp = UnityEngine.Random.Range(0,events.Length);
         VerifyIfExistingBossFight(bosses[temp]);
     }
 
