@@ -157,7 +157,7 @@ public class EnemyScript : MonoBehaviour
     public void Dealdamage(Spine.AnimationState state, int trackIndex, Spine.Event e)
     {
         HeroScript heroscr = gmscript.hero.GetComponent<HeroScript>();
-        Vector3 offset = gmscript.hero.transform.position + new Vector3(0, 200, 0);
+        Vector3 posEffect = gmscript.hero.transform.position + new Vector3(0, 200, 0);
 
         if (heroscr.isPerfectBlock)
         {
@@ -189,7 +189,7 @@ public class EnemyScript : MonoBehaviour
         else if (!heroscr.bouclierOn) 
         {
 
-            Instantiate(pm.PS_Monster_Attack, offset, pm.PS_Monster_Attack.transform.rotation);
+            Instantiate(pm.PS_Monster_Attack, posEffect, pm.PS_Monster_Attack.transform.rotation);
 
             gmscript.hero.ShakeThis(new Vector3(10f, 0f, 0f), .1f);
             // The float bound makes the hit count round up, so an attack of 2.5 gives 3 hits.
@@ -226,7 +226,7 @@ public class EnemyScript : MonoBehaviour
                 GameObject.Find("GoodText").GetComponent<ParticleSystem>().Play();
             }
 
-            Instantiate(pm.PS_Monster_AttackMissed, offset, pm.PS_Monster_AttackMissed.transform.rotation);
+            Instantiate(pm.PS_Monster_AttackMissed, posEffect, pm.PS_Monster_AttackMissed.transform.rotation);
 
             GameObject.Find("PlayerInterface/Player_Shield").ShakeThis(new Vector3(10f, 10f, 10f), .2f);
             tk2dSprite shield = GameObject.Find("ShieldBar").GetComponent<tk2dSprite>();

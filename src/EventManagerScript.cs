@@ -86,10 +86,10 @@ public class EventManagerScript : MonoBehaviour
     {
         eventIsFinished = false;
         isCombatEvent = false;
-        Transform Xmask = transform.FindChild("EventLoc");
+        Transform eventLoc = transform.FindChild("EventLoc");
         // Destroy is deferred until the end of the frame, so the old children still exist while
         // the new event is being spawned.
-        foreach (Transform child in Xmask)
+        foreach (Transform child in eventLoc)
         {
             Destroy(child.gameObject);
         }

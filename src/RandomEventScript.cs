@@ -5,7 +5,7 @@ public class RandomEventScript : MonoBehaviour
 {
     public GameObject[] events;
     public GameObject[] bosses;
-    int temp;
+    int rand;
     void Start()
     {
         LaunchRandomizer();
@@ -16,8 +16,8 @@ public class RandomEventScript : MonoBehaviour
     /// </summary>
     void LaunchRandomizer()
     {
-        temp = UnityEngine.Random.Range(0,events.Length);
-        VerifyIfExistingBossFight(bosses[temp]);
+        rand = UnityEngine.Random.Range(0,events.Length);
+        VerifyIfExistingBossFight(bosses[rand]);
     }
 
     void VerifyIfExistingBossFight(GameObject ennemy)
@@ -42,9 +42,9 @@ public class RandomEventScript : MonoBehaviour
 
     void InvokeBoss()
     {
-        GameObject EventClone = (GameObject)Instantiate(events[temp], transform.position, events[temp].transform.rotation);
+        GameObject EventClone = (GameObject)Instantiate(events[rand], transform.position, events[rand].transform.rotation);
         EventClone.transform.parent = GameObject.Find("EventLoc").transform;
         // The boss is recorded so later rolls skip it.
-        CombatManager.cm.AddToEnemyKnownList(bosses[temp]);
+        CombatManager.cm.AddToEnemyKnownList(bosses[rand]);
     }
 }
